@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class jumpmodplat : MonoBehaviour
+{
+    public int newjumpforce;
+    public GameObject player;
+    
+    private bettermovement bms;
+    // Start is called before the first frame update
+    void Start()
+    {
+        bms = player.GetComponent<bettermovement>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    private void OnCollisionEnter2D(Collision2D other)
+    {
+        if(other.collider.gameObject == player)
+        {
+            bms.jumpHeight = newjumpforce;
+        }
+    }
+
+    private void OnCollisionExit2D(Collision2D other)
+    {
+        if (other.collider.gameObject == player)
+        {
+            bms.jumpHeight = 10;
+           
+        }
+    }
+}
