@@ -97,7 +97,7 @@ public static class Program
         player.AddComponent<SpriteRenderer>().sprite = incannon;
         var prefab = box("resetcannon", 0, 0, 1, 1, 0, true);
         prefab.AddComponent<resetcannon>();
-        UnityEngine.Object.Destroy(prefab);
+        UnityEngine.Object.Destroy(prefab); // a prefab, kept out of play
         var bm = player.AddComponent<bettermovement>();
         bm.speed = 5;
         bm.jumpHeight = 10;
