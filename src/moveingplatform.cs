@@ -7,7 +7,7 @@ public class moveingplatform : MonoBehaviour
     public float whenturnaround;
     public float speed;
     private Rigidbody2D rb;
-    private bool started;
+    public bool started;
     public bool passivemove;
     private void Start()
     {

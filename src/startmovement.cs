@@ -13,8 +13,9 @@ public class startmovement : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.gameObject == player)
+        if (other.gameObject == player && !mp.started && !mp.passivemove)
         {
+            mp.started = true;
             mp.resetturnaround();
         }
     }

@@ -143,6 +143,10 @@ public class jobs
         Assert.Equal(new Vector2(0, 0), speed("startedplatform"));
         Program.Command("20 right");
         Assert.Equal(Vector2.right, speed("startedplatform"));
+        Program.Command("20 left");
+        Program.Command("100");
+        Program.Command("20 right");
+        Assert.Equal(Vector2.left, speed("startedplatform"));
     }
 
     [Fact]
