@@ -91,7 +91,6 @@ public class GameObject : Object
 {
     public int layer;
     public List<Component> components = new();
-    public GameObject gameObject => this;
     public Transform transform => GetComponent<Transform>();
     public GameObject(string name)
     {
